@@ -1,0 +1,96 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace TEWrapper
+{
+    // Summary:
+    //     Class representing the ILMTeEvents event provider class.
+    [ComVisible(false)]
+    sealed partial class _ILMTeEvents_EventProvider : _ILMTeEvents_Event, IDisposable
+    {
+        System.Runtime.InteropServices.ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
+        System.Collections.ArrayList m_aEventSinkHelpers;
+
+        System.Runtime.InteropServices.ComTypes.IConnectionPoint m_ConnectionPoint;
+
+        void Init()
+        {
+            System.Runtime.InteropServices.ComTypes.IConnectionPoint tempConnectionPoint = null;
+            Guid CLSID_ILMTeEvents = new Guid(0x58062186, 0x0A06, 0x4E81, 0x8E, 0x1E, 0xA7,
+                        0xC1, 0x9A, 0x1F, 0xE0, 0x30);
+            m_ConnectionPointContainer.FindConnectionPoint(
+                ref CLSID_ILMTeEvents, out tempConnectionPoint);
+            m_ConnectionPoint = tempConnectionPoint;
+            m_aEventSinkHelpers = new System.Collections.ArrayList();
+        }
+
+        public void add_EventUpdateTextToolBar(_ILMTeEvents_EventUpdateTextToolBarEventHandler eh)
+        {
+            lock (this)
+            {
+                // The connection point is looked up lazily on the first add, and again after the
+                // last handler has been removed.
+                if (m_ConnectionPoint == null)
+                {
+                    Init();
+                }
+                _ILMTeEvents_SinkHelper helper = new _ILMTeEvents_SinkHelper();
+                int cookie = 0;
+                m_ConnectionPoint.Advise(helper, out cookie);
+                // The cookie from Advise is kept so Unadvise can detach this exact sink later.
+                helper.m_dwCookie = cookie;
+                helper.m_EventUpdateTextToolBarDelegate = eh;
+                m_aEventSinkHelpers.Add(helper);
+            }
+        }
+
+        public void remove_EventUpdateTextToolBar(_ILMTeEvents_EventUpdateTextToolBarEventHandler eh)
+        {
+            lock (this)
+            {
+                // The list is null before any add and after the last remove, so a remove then does
+                // nothing.
+                if (m_aEventSinkHelpers != null)
+                {
+                    int count = m_aEventSinkHelpers.Count;
+                    // Only the first helper whose delegate equals eh is removed. The break right
+                    // after RemoveAt keeps the stale count and index from being used.
+                    for (int i = 0; i < count; i += 1)
+                    {
+                        _ILMTeEvents_SinkHelper helper = (_ILMTeEvents_SinkHelper)m_aEventSinkHelpers[i];
+                        if (helper.m_EventUpdateTextToolBarDelegate != null &&
+                                helper.m_EventUpdateTextToolBarDelegate.Equals(eh))
+                        {
+                            m_aEventSinkHelpers.RemoveAt(i);
+                            m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                            // count was read before RemoveAt, so 1 means the list is now empty.
+                            // The connection point is then released and both fields are nulled, so
+                            // the next add calls Init again.
+                            if (count <= 1)
+                            {
+                                Marshal.ReleaseComObject(m_ConnectionPoint);
+                                m_ConnectionPoint = null;
+                                m_aEventSinkHelpers = null;
+                            }
+                            break;
+                        }
+                    }
+                }
+            }
+        }
+
+        public _ILMTeEvents_EventProvider(Object container)
+        {
+            // The cast throws InvalidCastException if container does not expose
+            // IConnectionPointContainer.
+            m_ConnectionPointContainer =
+                (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)container;
+        }
+
+        public void Dispose()
+        {
+            Finalize();
+            GC.SuppressFinalize(this);
+        }
+    }
+}
