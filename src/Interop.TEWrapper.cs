@@ -87,6 +87,33 @@ namespace TEWrapper
                 (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)container;
         }
 
+        event _ILMTeEvents_EventUpdateTextToolBarEventHandler _ILMTeEvents_Event.EventUpdateTextToolBar
+        {
+            add { add_EventUpdateTextToolBar(value); }
+            remove { remove_EventUpdateTextToolBar(value); }
+        }
+
+        public void Finalize()
+        {
+            try
+            {
+                lock (this)
+                {
+                    if (m_ConnectionPoint != null)
+                    {
+                        foreach (_ILMTeEvents_SinkHelper helper in m_aEventSinkHelpers)
+                        {
+                            m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                        }
+                        Marshal.ReleaseComObject(m_ConnectionPoint);
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
         public void Dispose()
         {
             Finalize();

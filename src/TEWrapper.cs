@@ -57,6 +57,7 @@ namespace TEWrapper
         public virtual extern bool IsTextSelect();
         [DispId(10), MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void GetStyleState(out bool pBold, out bool pItalic, out bool pUnderline);
+        public virtual extern event _ILMTeEvents_EventUpdateTextToolBarEventHandler EventUpdateTextToolBar;
     }
 
     /// <summary>
@@ -87,6 +88,11 @@ namespace TEWrapper
         void GetStyleState(out bool pBold, out bool pItalic, out bool pUnderline);
     }
 
+    [ComImport, Guid("0A6F9E4F-B233-4AB8-95FE-1A28D8EB6142"), CoClass(typeof(CLMTEClass))]
+    public interface CLMTE : ILMTE, _ILMTeEvents_Event
+    {
+    }
+
     /// <summary>
     /// InterfaceType 2 makes this a dispinterface, so the native side raises the event through
     /// IDispatch by DispId 1.
@@ -96,6 +102,12 @@ namespace TEWrapper
     {
         [MethodImpl(MethodImplOptions.InternalCall), DispId(1)]
         void EventUpdateTextToolBar();
+    }
+
+    [ComEventInterface(typeof(_ILMTeEvents), typeof(_ILMTeEvents_EventProvider)), ComVisible(false)]
+    public interface _ILMTeEvents_Event
+    {
+        event _ILMTeEvents_EventUpdateTextToolBarEventHandler EventUpdateTextToolBar;
     }
 
     /// <summary>
