@@ -89,8 +89,14 @@ namespace TEWrapper
 
         event _ILMTeEvents_EventUpdateTextToolBarEventHandler _ILMTeEvents_Event.EventUpdateTextToolBar
         {
-            add { add_EventUpdateTextToolBar(value); }
-            remove { remove_EventUpdateTextToolBar(value); }
+            add
+            {
+                add_EventUpdateTextToolBar(value);
+            }
+            remove
+            {
+                remove_EventUpdateTextToolBar(value);
+            }
         }
 
         public void Finalize()

@@ -105,8 +105,14 @@ namespace Stubs
 
         public event _ILMTeEvents_EventUpdateTextToolBarEventHandler EventUpdateTextToolBar
         {
-            add { EventProvider().EventUpdateTextToolBar += value; }
-            remove { EventProvider().EventUpdateTextToolBar -= value; }
+            add
+            {
+                EventProvider().EventUpdateTextToolBar += value;
+            }
+            remove
+            {
+                EventProvider().EventUpdateTextToolBar -= value;
+            }
         }
 
         public void FindConnectionPoint(ref Guid riid, out IConnectionPoint ppCP)
