@@ -31,7 +31,7 @@ namespace TEWrapper
     /// The string names the event interface by full type name, in a null-separated list ending with
     /// a double null. It must name _ILMTeEvents exactly, or no events are sourced.
     /// </summary>
-    [ComImport, Guid("259B3B66-C363-4185-BD21-CFE5D44D1C69"), ClassInterface((short) 0), TypeLibType((short) 2), ComSourceInterfaces("TEWrapper._ILMTeEvents\0\0")]
+    [ComImport, Guid("259B3B66-C363-4185-BD21-CFE5D44D1C69"), ClassInterface(ClassInterfaceType.None), TypeLibType(TypeLibTypeFlags.FCanCreate), ComSourceInterfaces("TEWrapper._ILMTeEvents\0\0")]
     public class CLMTEClass : ILMTE, CLMTE, _ILMTeEvents_Event
     {
         /// <summary>
@@ -64,7 +64,7 @@ namespace TEWrapper
     /// This is a dual interface, so the method order must match the native vtable as well as the
     /// DispIds. Reordering breaks early-bound calls.
     /// </summary>
-    [TypeLibType((short) 4160), Guid("0A6F9E4F-B233-4AB8-95FE-1A28D8EB6142"), ComImport]
+    [TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable), Guid("0A6F9E4F-B233-4AB8-95FE-1A28D8EB6142"), ComImport]
     public interface ILMTE
     {
         [DispId(1), MethodImpl(MethodImplOptions.InternalCall)]
@@ -94,10 +94,10 @@ namespace TEWrapper
     }
 
     /// <summary>
-    /// InterfaceType 2 makes this a dispinterface, so the native side raises the event through
+    /// InterfaceIsIDispatch makes this a dispinterface, so the native side raises the event through
     /// IDispatch by DispId 1.
     /// </summary>
-    [Guid("58062186-0A06-4E81-8E1E-A7C19A1FE030"), TypeLibType((short) 4096), ComImport, InterfaceType((short) 2)]
+    [Guid("58062186-0A06-4E81-8E1E-A7C19A1FE030"), TypeLibType(TypeLibTypeFlags.FDispatchable), ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface _ILMTeEvents
     {
         [MethodImpl(MethodImplOptions.InternalCall), DispId(1)]
