@@ -49,7 +49,7 @@ namespace TEWrapper
         [DispId(6), MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void ToggleUnderline();
         [MethodImpl(MethodImplOptions.InternalCall), DispId(7)]
-        public virtual extern void SetLink([In, MarshalAs(UnmanagedType.BStr)] string __MIDL__ILMTE0000);
+        public virtual extern void SetLink([In, MarshalAs(UnmanagedType.BStr)] string bstrLink);
         [return: MarshalAs(UnmanagedType.BStr)]
         [MethodImpl(MethodImplOptions.InternalCall), DispId(8)]
         public virtual extern string GetLink();
@@ -78,7 +78,7 @@ namespace TEWrapper
         [DispId(6), MethodImpl(MethodImplOptions.InternalCall)]
         void ToggleUnderline();
         [DispId(7), MethodImpl(MethodImplOptions.InternalCall)]
-        void SetLink([In, MarshalAs(UnmanagedType.BStr)] string __MIDL__ILMTE0000);
+        void SetLink([In, MarshalAs(UnmanagedType.BStr)] string bstrLink);
         [DispId(8), MethodImpl(MethodImplOptions.InternalCall)]
         [return: MarshalAs(UnmanagedType.BStr)]
         string GetLink();

@@ -76,11 +76,11 @@ namespace Stubs
             ToggleStyle(UNDERLINE);
         }
 
-        public void SetLink(string __MIDL__ILMTE0000)
+        public void SetLink(string bstrLink)
         {
             foreach (Letter letter in Selection())
             {
-                letter.m_strLink = __MIDL__ILMTE0000;
+                letter.m_strLink = bstrLink;
             }
             UpdateToolBar();
         }
