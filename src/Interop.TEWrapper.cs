@@ -15,12 +15,9 @@ namespace TEWrapper
 
         void Init()
         {
-            System.Runtime.InteropServices.ComTypes.IConnectionPoint tempConnectionPoint = null;
-            Guid CLSID_ILMTeEvents = new Guid(0x58062186, 0x0A06, 0x4E81, 0x8E, 0x1E, 0xA7,
-                        0xC1, 0x9A, 0x1F, 0xE0, 0x30);
+            Guid IID_ILMTeEvents = typeof(_ILMTeEvents).GUID;
             m_ConnectionPointContainer.FindConnectionPoint(
-                ref CLSID_ILMTeEvents, out tempConnectionPoint);
-            m_ConnectionPoint = tempConnectionPoint;
+                ref IID_ILMTeEvents, out m_ConnectionPoint);
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
 
