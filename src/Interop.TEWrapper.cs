@@ -32,10 +32,8 @@ namespace TEWrapper
                     Init();
                 }
                 _ILMTeEvents_SinkHelper helper = new _ILMTeEvents_SinkHelper();
-                int cookie = 0;
-                m_ConnectionPoint.Advise(helper, out cookie);
                 // The cookie from Advise is kept so Unadvise can detach this exact sink later.
-                helper.m_dwCookie = cookie;
+                m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
                 helper.m_EventUpdateTextToolBarDelegate = eh;
                 m_aEventSinkHelpers.Add(helper);
             }
