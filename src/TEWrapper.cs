@@ -16,7 +16,6 @@ namespace TEWrapper
             if (m_EventUpdateTextToolBarDelegate != null)
             {
                 m_EventUpdateTextToolBarDelegate();
-                return;
             }
         }
 
