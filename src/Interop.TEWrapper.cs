@@ -50,7 +50,7 @@ namespace TEWrapper
                     int count = m_aEventSinkHelpers.Count;
                     // Only the first helper whose delegate equals eh is removed. The break right
                     // after RemoveAt keeps the stale count and index from being used.
-                    for (int i = 0; i < count; i += 1)
+                    for (int i = 0; i < count; i++)
                     {
                         _ILMTeEvents_SinkHelper helper = (_ILMTeEvents_SinkHelper)m_aEventSinkHelpers[i];
                         if (helper.m_EventUpdateTextToolBarDelegate != null &&
